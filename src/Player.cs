@@ -18,6 +18,7 @@ public class Player : MonoBehaviour {
 		ammo = 100;
 		kills = 0;
 		round = 1;
+		ScruggSpeed = 2.5f;
 	}
 
 	void Update()

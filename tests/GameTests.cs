@@ -17,13 +17,19 @@ public class GameTests {
 		Input.axes.Clear ();
 		Input.buttons.Clear ();
 		Input.pressed.Clear ();
-		// Monsters stand still unless a test gives them speed.
-		Player.ScruggSpeed = 0;
 		Console.SetOut (log);
 		Host.Boot ();
 	}
 
 	static void Run (params string[] lines) { foreach (string line in lines) Host.Do (line); }
+
+	// Starts a game whose monsters stand still unless the test gives them speed.
+	static void Begin (params string[] lines)
+	{
+		Run ("click Start");
+		Player.ScruggSpeed = 0;
+		Run (lines);
+	}
 
 	// Runs frames until done, keeping the player alive while rounds go on.
 	static void Until (Func<bool> done)
@@ -48,7 +54,7 @@ public class GameTests {
 	static Scrugg Place (float x, float y, float z)
 	{
 		if (Engine.level == 0)
-			Run ("click Start", "wait 0.02");
+			Begin ("wait 0.02");
 		GameManager.scruggs[0].transform.position = new Vector3 (x, y, z);
 		return GameManager.scruggs[0].GetComponent<Scrugg> ();
 	}
@@ -69,7 +75,9 @@ public class GameTests {
 		PlayerPrefs.SetInt ("HighScore", 7);
 		Host.Boot ();
 		Assert.Equal ("menu: HIGH SCORE:  7; cursor shown", Host.Look ());
+		Player.ScruggSpeed = 9;
 		Run ("click Start", "wait 0.02");
+		Assert.Equal (2.5f, Player.ScruggSpeed);
 		Assert.StartsWith ("health 100.0 ammo 100.0 grenade 100.0 (sliders); kills 0 round 1 (texts)", Host.Look ());
 		Assert.Contains ("cursor hidden", Host.Look ());
 		Host.Boot ();
@@ -80,7 +88,7 @@ public class GameTests {
 	[Fact]
 	public void SoundControllerPlaysTheClipOfItsIndex ()
 	{
-		Run ("click Start");
+		Begin ();
 		BaseSoundController.Instance.PlaySoundByIndex (4, Vector3.zero);
 		Assert.Equal ("sound: troll death", log.ToString ().Trim ());
 	}
@@ -148,7 +156,7 @@ public class GameTests {
 	[Fact]
 	public void GrenadeBlastKillsNearScruggsAndHurtsTrolls ()
 	{
-		Run ("click Start", "wait 3.1", "key F", "wait 1");
+		Begin ("wait 3.1", "key F", "wait 1");
 		Assert.True (Player.grenadeEnergy < 10);
 		Transform grenade = GameObject.Find ("Grenade(Clone)").transform;
 		Assert.InRange (grenade.position.y, -0.01f, 0.01f);
@@ -172,7 +180,7 @@ public class GameTests {
 	[Fact]
 	public void TrollDiesOnItsTwentiethShot ()
 	{
-		Run ("click Start", "wait 0.02");
+		Begin ("wait 0.02");
 		CaveTroll troll = Troll (new Vector3 (0, 0, 8));
 		for (int i = 0; i < 20; i++) {
 			Assert.Equal (CaveTroll.TrollState.walking, troll.scruggState);
@@ -189,7 +197,7 @@ public class GameTests {
 	[Fact]
 	public void RoundsSpawnTwoMoreMonstersEachRound ()
 	{
-		Run ("click Start", "wait 0.02");
+		Begin ("wait 0.02");
 		Assert.Equal (GameManager.scruggs[0].transform.position, GameObject.Find ("Spawn Effect(Clone)").transform.position);
 		Until (() => Player.round == 2);
 		// Round 1's two, and the first of round 2, which spawns at once.
@@ -204,7 +212,7 @@ public class GameTests {
 	[Fact]
 	public void TrollsJoinFromNumberFourteen ()
 	{
-		Run ("click Start");
+		Begin ();
 		Manager.number = 13;
 		Until (() => Player.round == 2);
 		Assert.Empty (GameManager.trolls);
@@ -215,7 +223,7 @@ public class GameTests {
 	[Fact]
 	public void StuckCheckDropsToTheFloorAndShiftsOffWalls ()
 	{
-		Run ("click Start");
+		Begin ();
 		var onFloor = (GameObject)UnityEngine.Object.Instantiate (Manager.scrugg, new Vector3 (5, 50, 5), Quaternion.identity);
 		var onWall = (GameObject)UnityEngine.Object.Instantiate (Manager.scrugg, new Vector3 (0, 50, 30), Quaternion.identity);
 		Call ("StuckCheck", onFloor);
@@ -280,7 +288,7 @@ public class GameTests {
 	[Fact]
 	public void MovingFollowsFacingAndDeflection ()
 	{
-		Run ("click Start", "wait 0.02", "axis Vertical 1", "wait 1");
+		Begin ("wait 0.02", "axis Vertical 1", "wait 1");
 		Assert.Equal (6, Me.position.z, 0.1f);
 		Assert.True (GameObject.Find ("Crosshair").transform.localScale.x >= 1.5f);
 		Run ("axis Vertical 0.5", "axis Mouse X 18", "wait 0.02", "axis Mouse X 0", "wait 1");
@@ -292,7 +300,7 @@ public class GameTests {
 	[Fact]
 	public void CrosshairShrinksWhenStill ()
 	{
-		Run ("click Start", "wait 0.02");
+		Begin ("wait 0.02");
 		GameObject.Find ("Crosshair").transform.localScale = new Vector3 (1.5f, 1.5f, 1);
 		Run ("wait 0.2");
 		Assert.True (GameObject.Find ("Crosshair").transform.localScale.x <= 0.75f);
@@ -301,7 +309,7 @@ public class GameTests {
 	[Fact]
 	public void JumpLiftsAndLands ()
 	{
-		Run ("click Start", "wait 0.02", "button Jump on", "wait 0.2", "button Jump off");
+		Begin ("wait 0.02", "button Jump on", "wait 0.2", "button Jump off");
 		Assert.True (Me.position.y > 0.5f);
 		Run ("wait 1");
 		Assert.Equal (0, Me.position.y);
@@ -311,7 +319,7 @@ public class GameTests {
 	[Fact]
 	public void LookingTurnsAndTiltsWithinSixtyDegrees ()
 	{
-		Run ("click Start", "axis Mouse X 18", "wait 0.02", "axis Mouse X 0");
+		Begin ("axis Mouse X 18", "wait 0.02", "axis Mouse X 0");
 		Assert.Equal (1, Eye.forward.x, 0.01f);
 		Run ("axis Mouse Y 1", "wait 1");
 		Assert.Equal (300, Eye.localEulerAngles.x, 0.1f);
@@ -322,7 +330,7 @@ public class GameTests {
 	[Fact]
 	public void RegenerationRefillsButNotAtZeroHealth ()
 	{
-		Run ("click Start", "wait 0.02");
+		Begin ("wait 0.02");
 		Player.health = Player.ammo = Player.grenadeEnergy = 50;
 		Run ("wait 1");
 		Assert.True (Vector3.Distance (new Vector3 (55, 63, 55), new Vector3 (Player.health, Player.ammo, Player.grenadeEnergy)) < 0.01f);
@@ -334,7 +342,7 @@ public class GameTests {
 	[Fact]
 	public void HUDShowsThePlayersValues ()
 	{
-		Run ("click Start", "wait 0.02");
+		Begin ("wait 0.02");
 		Player.health = 40;
 		Player.kills = 3;
 		Run ("wait 0.02");
