@@ -35,13 +35,13 @@ public static class Host {
 			return;
 		switch (w[0]) {
 		case "click":
-			MainMenu menu = GameObject.Find ("Menu") == null ? null : GameObject.Find ("Menu").GetComponent<MainMenu> ();
+			GameObject menu = GameObject.Find ("Menu");
 			if (menu == null || w[1] != "Start" && w[1] != "Quit")
 				throw new ArgumentException ();
 			if (w[1] == "Start")
-				menu.StartGame ();
+				menu.GetComponent<MainMenu> ().StartGame ();
 			else
-				menu.Quit ();
+				menu.GetComponent<MainMenu> ().Quit ();
 			Engine.Frame ();
 			break;
 		case "axis":
