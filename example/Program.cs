@@ -94,11 +94,13 @@ public static class Host {
 			Animator anim = g.GetComponent<Animator> ();
 			if (anim != null)
 				text += " " + string.Join ("+", new[] { "Walking", "Attacking", "Dead" }.Where (anim.GetBool));
-			if (g.GetComponent<CaveTroll> () != null)
-				text += " health " + g.GetComponent<CaveTroll> ().health;
-			if (g.GetComponent<Scrugg> () != null)
-				text += " spine hits " + g.GetComponent<Scrugg> ().spineLoss + " limbs " +
-					string.Concat (g.GetComponent<Scrugg> ().limb.Select (l => l.GetComponent<SkinnedMeshRenderer> ().enabled ? 'o' : '-'));
+			CaveTroll troll = g.GetComponent<CaveTroll> ();
+			Scrugg scrugg = g.GetComponent<Scrugg> ();
+			if (troll != null)
+				text += " health " + troll.health;
+			if (scrugg != null)
+				text += " spine hits " + scrugg.spineLoss + " limbs " +
+					string.Concat (scrugg.limb.Select (l => l.GetComponent<SkinnedMeshRenderer> ().enabled ? 'o' : '-'));
 		}
 		return text;
 	}

@@ -51,10 +51,7 @@ namespace UnityEngine {
 	public class Camera : Behaviour {
 		public static Camera main {
 			get {
-				foreach (GameObject g in Engine.All ())
-					if (g.tag == "MainCamera" && g.GetComponent<Camera> () != null)
-						return g.GetComponent<Camera> ();
-				return null;
+				return Engine.All ().Where (g => g.tag == "MainCamera").Select (g => g.GetComponent<Camera> ()).FirstOrDefault (c => c != null);
 			}
 		}
 

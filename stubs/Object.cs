@@ -159,10 +159,10 @@ namespace UnityEngine {
 		public T GetComponent<T> () where T : class { return gameObject.GetComponent<T> (); }
 
 		public T GetComponentInParent<T> () where T : class {
-			for (Transform t = transform; t != null; t = t.parent)
-				if (t.GetComponent<T> () != null)
-					return t.GetComponent<T> ();
-			return null;
+			T found = null;
+			for (Transform t = transform; t != null && found == null; t = t.parent)
+				found = t.GetComponent<T> ();
+			return found;
 		}
 
 		internal virtual void Tick () { }
