@@ -19,7 +19,7 @@ public class Weapon : MonoBehaviour {
 	
 	void Update () {
         // Each shot costs 3 ammo.
-        if (Input.GetKeyDown(KeyCode.Mouse0) && Player.ammo > 1)
+        if (Input.GetKeyDown(KeyCode.Mouse0) && Player.ammo >= 3)
         {
             Player.ammo -= 3;
             weaponAnim.Play("Weapon2");
