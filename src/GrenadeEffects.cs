@@ -13,21 +13,21 @@ public class GrenadeEffects : MonoBehaviour {
 	{
 		foreach (GameObject scrugg in GameManager.scruggs) {
 			if(scrugg != null) {
-				float nsqrMagnitude = (grenade.transform.position - scrugg.transform.position).sqrMagnitude;
+				float sqrDistance = (grenade.transform.position - scrugg.transform.position).sqrMagnitude;
 				// A squared distance below 30 is within about 5.5 units. Skipping dead monsters
 				// stops one kill from being counted twice.
-				if (nsqrMagnitude < 30f && (scrugg.GetComponent<Scrugg>().scruggState != Scrugg.ScruggState.dead)) {
+				if (sqrDistance < 30f && (scrugg.GetComponent<Scrugg>().scruggState != Scrugg.ScruggState.dead)) {
 					scrugg.GetComponent<Scrugg>().DEAD();
 					Player.kills++;
 				}
 			}
 		}
-		foreach (GameObject pizza in GameManager.trolls) {
-			if (pizza != null) {
-				float nsqrMagnitude = (grenade.transform.position - pizza.transform.position).sqrMagnitude;
-				if (nsqrMagnitude < 30f && (pizza.GetComponent<CaveTroll>().scruggState != CaveTroll.TrollState.dead)) {
+		foreach (GameObject troll in GameManager.trolls) {
+			if (troll != null) {
+				float sqrDistance = (grenade.transform.position - troll.transform.position).sqrMagnitude;
+				if (sqrDistance < 30f && (troll.GetComponent<CaveTroll>().scruggState != CaveTroll.TrollState.dead)) {
 					// Takes 100 of a fresh troll's 200 health, so two blasts kill it.
-					pizza.GetComponent<CaveTroll>().MonsterDamage(100);
+					troll.GetComponent<CaveTroll>().MonsterDamage(100);
 				}
 			}
 		}
