@@ -75,60 +75,60 @@ public class Weapon : MonoBehaviour {
     /// Hides the parts linked to the limb that was hit, then kills on a head or leg hit, or on the
     /// second spine hit.
     /// </summary>
-    void MonsterDamage(GameObject scrugg)
+    void MonsterDamage(GameObject hitPart)
     {
 
-        if (scrugg.transform.GetComponentInParent<Scrugg>() != null)
+        if (hitPart.transform.GetComponentInParent<Scrugg>() != null)
         {
 
-            GameObject[] bodyParts = scrugg.transform.GetComponentInParent<Scrugg>().limb;
+            GameObject[] bodyParts = hitPart.transform.GetComponentInParent<Scrugg>().limb;
 
             // The limb array order is fixed: these indices pair a hit part with the parts hidden
             // along with it, so reordering limb in the prefab changes which parts vanish.
-            if (scrugg == bodyParts[2])
+            if (hitPart == bodyParts[2])
                 bodyParts[3].GetComponent<SkinnedMeshRenderer>().enabled = false;
 
-            if (scrugg == bodyParts[7])
+            if (hitPart == bodyParts[7])
                 bodyParts[1].GetComponent<SkinnedMeshRenderer>().enabled = false;
-            if (scrugg == bodyParts[10])
+            if (hitPart == bodyParts[10])
                 bodyParts[11].GetComponent<SkinnedMeshRenderer>().enabled = false;
-            if (scrugg == bodyParts[15])
+            if (hitPart == bodyParts[15])
                 bodyParts[9].GetComponent<SkinnedMeshRenderer>().enabled = false;
-            if (scrugg == bodyParts[16])
+            if (hitPart == bodyParts[16])
             {
                 bodyParts[11].GetComponent<SkinnedMeshRenderer>().enabled = false;
                 bodyParts[10].GetComponent<SkinnedMeshRenderer>().enabled = false;
             }
-            if (scrugg == bodyParts[8])
+            if (hitPart == bodyParts[8])
             {
                 bodyParts[2].GetComponent<SkinnedMeshRenderer>().enabled = false;
                 bodyParts[3].GetComponent<SkinnedMeshRenderer>().enabled = false;
             }
         }
 
-        if (scrugg.tag == "Head" || scrugg.tag == "Leg")
+        if (hitPart.tag == "Head" || hitPart.tag == "Leg")
         {
             // Kills count only once; a hit on a part of an already dead body adds nothing.
-            if(scrugg.transform.GetComponentInParent<Scrugg>().scruggState != Scrugg.ScruggState.dead)
+            if(hitPart.transform.GetComponentInParent<Scrugg>().scruggState != Scrugg.ScruggState.dead)
                 Player.kills++;
-            Destroy(scrugg.transform.GetComponentInParent<NavMeshAgent>());
-            scrugg.transform.GetComponentInParent<Scrugg>().DEAD();
+            Destroy(hitPart.transform.GetComponentInParent<NavMeshAgent>());
+            hitPart.transform.GetComponentInParent<Scrugg>().DEAD();
             
         }
 
-        if (scrugg.tag == "Spine")
+        if (hitPart.tag == "Spine")
         {
-            scrugg.transform.GetComponentInParent<Scrugg>().spineLoss++;
+            hitPart.transform.GetComponentInParent<Scrugg>().spineLoss++;
             // Two spine hits are needed, counted per monster.
-            if (scrugg.transform.GetComponentInParent<Scrugg>().spineLoss >= 2)
+            if (hitPart.transform.GetComponentInParent<Scrugg>().spineLoss >= 2)
             {               
-                if (scrugg.transform.GetComponentInParent<Scrugg>().scruggState != Scrugg.ScruggState.dead)
+                if (hitPart.transform.GetComponentInParent<Scrugg>().scruggState != Scrugg.ScruggState.dead)
                 {
-                    scrugg.transform.GetComponentInParent<Scrugg>().DEAD();
+                    hitPart.transform.GetComponentInParent<Scrugg>().DEAD();
                     Player.kills++;
                 }
 
-                Destroy(scrugg.transform.GetComponentInParent<NavMeshAgent>());
+                Destroy(hitPart.transform.GetComponentInParent<NavMeshAgent>());
                 
             }
         }
