@@ -108,31 +108,31 @@ public class GameManager : MonoBehaviour {
     /// Drops the spawned object to y = 0, shifting it 30 units on x and z when it would land on a
     /// wall.
     /// </summary>
-    void StuckCheck (GameObject scrugg)
+    void StuckCheck (GameObject monster)
     {
         RaycastHit hit;
 
-        Ray ray = new Ray(scrugg.transform.position, -Vector3.up);
+        Ray ray = new Ray(monster.transform.position, -Vector3.up);
         if(Physics.Raycast(ray,out hit))
         {
             if(hit.collider.gameObject.tag== "Wall")
             {
-                scrugg.gameObject.transform.position = new Vector3(scrugg.transform.position.x + 30, 0, scrugg.transform.position.z + 30);
+                monster.gameObject.transform.position = new Vector3(monster.transform.position.x + 30, 0, monster.transform.position.z + 30);
             }
             else
-                scrugg.gameObject.transform.position = new Vector3(scrugg.transform.position.x, 0, scrugg.transform.position.z );
+                monster.gameObject.transform.position = new Vector3(monster.transform.position.x, 0, monster.transform.position.z );
         }
         // Activates the object after it has been placed.
-        scrugg.gameObject.SetActive(true);
+        monster.gameObject.SetActive(true);
 
-        StartCoroutine(spawnEffect(scrugg));
+        StartCoroutine(spawnEffect(monster));
 
         
     }
 
-    IEnumerator spawnEffect(GameObject scrugg)
+    IEnumerator spawnEffect(GameObject monster)
     {
-        GameObject spawneffect = Instantiate(spawn, scrugg.transform.position, Quaternion.identity) as GameObject;
+        GameObject spawneffect = Instantiate(spawn, monster.transform.position, Quaternion.identity) as GameObject;
         yield return new WaitForSeconds(1.5f);
         Destroy(spawneffect);
     }
