@@ -56,7 +56,7 @@ public class CaveTroll : MonoBehaviour {
 		if (attackCounter > 1.5f) {
 			Player.health -= 20f;
 			attackCounter = 0;
-			BaseSoundController.Instance.PlaySoundByIndex (3, new Vector3 (0, 0, 0));
+			BaseSoundController.Instance.PlaySoundByIndex (3, Vector3.zero);
 			if (Player.health < 0) {
 				StartCoroutine(GameObject.Find ("GAME Manager").GetComponent<GameManager> ().EndGame ());
 			}

@@ -38,7 +38,7 @@ public class GrenadeEffects : MonoBehaviour {
 	IEnumerator Explosion(GameObject grenade)
 	{
 		yield return new WaitForSeconds (2.0f);
-		BaseSoundController.Instance.PlaySoundByIndex (5, new Vector3(0f, 0f, 0f));
+		BaseSoundController.Instance.PlaySoundByIndex (5, Vector3.zero);
 		GameObject explosion = Instantiate (explosionPrefab, grenade.transform.position, Quaternion.identity) as GameObject;
 		// Hidden rather than destroyed, since this object runs the coroutine. It is destroyed 2 s
 		// later with the explosion.

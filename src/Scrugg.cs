@@ -60,7 +60,7 @@ public class Scrugg : MonoBehaviour {
         {
             Player.health -= 8;
             attackCounter = 0;
-            BaseSoundController.Instance.PlaySoundByIndex(3, new Vector3(0, 0, 0));
+            BaseSoundController.Instance.PlaySoundByIndex(3, Vector3.zero);
 
             // EndGame is started from whichever hit first takes health below zero; Update stops
             // attacking after that.
@@ -98,7 +98,7 @@ public class Scrugg : MonoBehaviour {
     /// </summary>
     public void DEAD()
     {
-        BaseSoundController.Instance.PlaySoundByIndex(2, new Vector3(0, 0, 0));
+        BaseSoundController.Instance.PlaySoundByIndex(2, Vector3.zero);
         scruggState = ScruggState.dead;
         StartCoroutine(RemoveColliders(this.gameObject));
         Destroy(AI);
