@@ -117,13 +117,13 @@ public class GameManager : MonoBehaviour {
         {
             if(hit.collider.gameObject.tag== "Wall")
             {
-                monster.gameObject.transform.position = new Vector3(monster.transform.position.x + 30, 0, monster.transform.position.z + 30);
+                monster.transform.position = new Vector3(monster.transform.position.x + 30, 0, monster.transform.position.z + 30);
             }
             else
-                monster.gameObject.transform.position = new Vector3(monster.transform.position.x, 0, monster.transform.position.z );
+                monster.transform.position = new Vector3(monster.transform.position.x, 0, monster.transform.position.z );
         }
         // Activates the object after it has been placed.
-        monster.gameObject.SetActive(true);
+        monster.SetActive(true);
 
         StartCoroutine(spawnEffect(monster));
 
