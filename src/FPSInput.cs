@@ -38,16 +38,16 @@ public class FPSInput : MonoBehaviour
 
 			// The crosshair grows at 5 per second while moving on ground, up to about 1.5.
 			// Otherwise it shrinks toward 0.75. z is left unchanged.
-			if (crosshair.gameObject.transform.localScale.x < 1.5)
+			if (crosshair.localScale.x < 1.5)
 			{
-				crosshair.gameObject.transform.localScale = new Vector3(crosshair.gameObject.transform.localScale.x + (5 * Time.deltaTime), crosshair.gameObject.transform.localScale.y +  (5 * Time.deltaTime), crosshair.gameObject.transform.localScale.z);
+				crosshair.localScale = new Vector3(crosshair.localScale.x + (5 * Time.deltaTime), crosshair.localScale.y +  (5 * Time.deltaTime), crosshair.localScale.z);
 			}
 		}
 		else
 		{
-			if (crosshair.gameObject.transform.localScale.x > .75)
+			if (crosshair.localScale.x > .75)
 			{
-				crosshair.gameObject.transform.localScale = new Vector3(crosshair.gameObject.transform.localScale.x - (5 * Time.deltaTime), crosshair.gameObject.transform.localScale.y -  (5 * Time.deltaTime), crosshair.gameObject.transform.localScale.z);
+				crosshair.localScale = new Vector3(crosshair.localScale.x - (5 * Time.deltaTime), crosshair.localScale.y -  (5 * Time.deltaTime), crosshair.localScale.z);
 
 			}
 		}
